@@ -31,7 +31,7 @@ public class camShake : MonoBehaviour
     	if (PlayerPrefs.GetInt("shake") == 1)
     	{
     		shakeNow = true;
-    		
+    		PlayerPrefs.SetInt("shake", 0); // take the request once, so shakes don't stack
     	}
     	
     	if (shakeNow) // shaking camera
@@ -47,7 +47,7 @@ public class camShake : MonoBehaviour
     	float startTime = Time.time;
     	
     	// The resting point is taken once, at the start of each shake.
-    	neutralPos = other.transform.localPosition;
+    	neutralPos = other.transform.position;
 
     	// shakeTime is in seconds of Time.time. A zero or negative value skips the loop.
     	while (Time.time < startTime + shakeTime)
@@ -62,8 +62,7 @@ public class camShake : MonoBehaviour
     	}
     	
     	
-    	// The camera returns to its resting point and the pref is cleared, so Update stops
-    	// starting shakes.
+    	// The camera returns to its resting point and the pref is cleared.
     	transform.position = neutralPos;
     	PlayerPrefs.SetInt("shake", 0);
     	

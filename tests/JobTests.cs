@@ -169,7 +169,7 @@ public class JobTests
 	}
 
 	[Theory]
-	[InlineData(0.05f, 6)]
+	[InlineData(0.05f, 3)]
 	[InlineData(0, 0)]
 	public void Shake(float shakeTime, int shakingFrames)
 	{
