@@ -1,11 +1,11 @@
-// One test a job of ../shared/JOBS.md, through the example's scene and frame order. Input,
+// One test for each thing the scripts do, through the example's scene and frame order. Input,
 // PlayerPrefs, Time and the scripts' statics are shared, so the tests run one at a time.
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class ScriptTests
 {
 	static bool Frozen(Host host)
 	{
