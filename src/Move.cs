@@ -250,9 +250,7 @@ public class Move : MonoBehaviour
 	{
 		// LookRotation keeps the forward direction and resets up to world up, removing any roll.
 		Ensemble.transform.rotation = Quaternion.LookRotation(Ensemble.transform.forward);
-		float ypos;
-		ypos = Car.transform.position.y + 0.2f;
-		Car.transform.position = new Vector3(Car.transform.position.x, ypos, Car.transform.position.z);
+		Car.transform.position = new Vector3(Car.transform.position.x, Car.transform.position.y + 0.2f, Car.transform.position.z);
 	}
 	
 

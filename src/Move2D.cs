@@ -218,9 +218,7 @@ public class Move2D : MonoBehaviour
 	{
 		// The forward direction is kept and roll is removed against world up.
 		Ensemble.transform.rotation = Quaternion.LookRotation(Ensemble.transform.forward);
-		float ypos;
-		ypos = Car.transform.position.y + 0.2f;
-		Car.transform.position = new Vector3(Car.transform.position.x, ypos, Car.transform.position.z);
+		Car.transform.position = new Vector3(Car.transform.position.x, Car.transform.position.y + 0.2f, Car.transform.position.z);
 	}
 	
 
